@@ -1,5 +1,4 @@
 using System.Windows;
-using Microsoft.Xaml.Behaviors.Core;
 
 namespace EVVEREL.LogicSentenceControl
 {

@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using C2Wpf.Controls.Utils;
-
 namespace EVVEREL.LogicSentenceControl.View
 {
 	/// <summary>

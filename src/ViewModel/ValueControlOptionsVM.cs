@@ -3,7 +3,6 @@ using C2Wpf.Common.Converters;
 using C2Wpf.Common.Mvvm;
 using System.Collections.ObjectModel;
 using System.Linq;
-using ER.Shared.ExtensionMethods;
 using EVVEREL.LogicSentenceControl.ValueControls;
 
 
