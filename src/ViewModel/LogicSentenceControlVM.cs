@@ -293,11 +293,10 @@ namespace EVVEREL.LogicSentenceControl.ViewModel
 				{
 					// items are already ordered, but just to be sure order them before processing
 					var selectedItems = SelectedItems
-							.OrderBy(x => x.Name)
+							.OrderBy(x => Items.IndexOf(x))
 							.Select(x => x.UnderlyingSentence).ToList();
 
-					// Rows are passed in Name order; since names follow display order, this is
-					// their position in the list.
+					// Rows are passed in their order in Items, which is display order.
 					m_logicSentenceManager.Ungroup(selectedItems);
 
 					LoadSentence(m_sentenceTreeRoot);
@@ -322,7 +321,7 @@ namespace EVVEREL.LogicSentenceControl.ViewModel
 				{
 					// items are already ordered, but just to be sure order them before processing
 					var selectedItems = SelectedItems
-							.OrderBy(x => x.Name)
+							.OrderBy(x => Items.IndexOf(x))
 							.Select(x => x.UnderlyingSentence).ToList();
 
 					m_logicSentenceManager.Group(selectedItems);

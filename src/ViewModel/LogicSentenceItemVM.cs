@@ -253,7 +253,7 @@ namespace EVVEREL.LogicSentenceControl.ViewModel
         {
             if (String.IsNullOrEmpty(this.SelectedLogicOperator) && null != this.SelectedField)
             {
-                return new ValidationResult(ValidationResult.ValidationErrorType.FieldNotDefined, Properties.Resources.IDS_ERR_SELECT_FIELD_MSG);
+                return new ValidationResult(ValidationResult.ValidationErrorType.FieldNotDefined, Properties.Resources.IDS_ERR_SELECT_AND_OR_MSG);
             }
 
             // Checks run as field, operator, value. The first failure is returned.
