@@ -63,6 +63,7 @@ namespace EVVEREL.LogicSentenceControl.ViewModel
 
 			LoadSentence(sentenceGroup);
 
+			SelectedItems.Clear();
 			SelectedItems.Add(Items.First());
 		}
 
