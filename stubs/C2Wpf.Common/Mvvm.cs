@@ -28,25 +28,14 @@ namespace C2Wpf.Common.Mvvm
     /// <summary>
     /// A command that runs an action and can always execute.
     /// </summary>
-    public class RelayCommand : ICommand
+    public class RelayCommand : RelayCommand<object>
     {
-        private readonly Action m_execute;
-
-        public RelayCommand(Action execute)
+        public RelayCommand(Action execute) : base(parameter => execute())
         {
-            m_execute = execute ?? throw new ArgumentNullException(nameof(execute));
-        }
-
-        public event EventHandler CanExecuteChanged { add { } remove { } }
-
-        public bool CanExecute(object parameter)
-        {
-            return true;
-        }
-
-        public void Execute(object parameter)
-        {
-            m_execute();
+            if (execute == null)
+            {
+                throw new ArgumentNullException(nameof(execute));
+            }
         }
     }
 
