@@ -75,8 +75,8 @@ namespace EVVEREL.LogicSentenceControl
             var missingItems = Items.Except(items);
 
             // Except compares by reference here, so a single unpicked item keeps this group from
-            // collapsing.
-            if (missingItems.Count() > 0)
+            // collapsing; an empty group has nothing to collapse.
+            if (missingItems.Count() > 0 || Items.Count == 0)
             {
                 return;
             }

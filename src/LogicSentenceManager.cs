@@ -227,7 +227,7 @@ namespace EVVEREL.LogicSentenceControl
             {
                 int i = item.Items.IndexOf(addAfterItem);
 
-                if (i == item.Items.Count - 1)
+                if (i >= 0 && i == item.Items.Count - 1)
                 {
                     i = parentGroup.Items.IndexOf(item);
                     parentGroup.Items.Insert(i + 1, new LogicSentenceItem());

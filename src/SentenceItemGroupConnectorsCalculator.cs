@@ -57,8 +57,8 @@ namespace EVVEREL.LogicSentenceControl
         /// </summary>
         private bool IsFirstSentenceInGroup(LogicSentenceItem sentenceItem, LogicSentenceGroup parentGroup)
         {
-            // First throws on an empty group.
-            if (parentGroup.Items.First() == sentenceItem)
+            // An empty group has no first item, so nothing leads it.
+            if (parentGroup.Items.FirstOrDefault() == sentenceItem)
             {
                 return true;
             }

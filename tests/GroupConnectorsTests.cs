@@ -22,5 +22,13 @@ namespace LogicSentenceControl.Tests
             Assert.Equal(3, calculator.GetTotalChildsCount(outer));
             Assert.Equal(3, root.Depth);
         }
+
+        [Fact]
+        public void AnEmptyGroupOpensNoBracket()
+        {
+            var root = Parse("A [] B");
+
+            Assert.Null(new SentenceItemGroupConnectorsCalculator().GetGroupWhereSentenceIsFirstMember(0, Find(root, "A"), root));
+        }
     }
 }

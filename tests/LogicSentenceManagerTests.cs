@@ -83,6 +83,19 @@ namespace LogicSentenceControl.Tests
         }
 
         [Fact]
+        public void AnEmptyStoredGroupKeepsGroupAndAddBelowWorking()
+        {
+            var grouped = Parse("A [] B");
+            var added = Parse("A [] [B C]");
+
+            Manager(grouped).Group(FindAll(grouped, "A B"));
+            Manager(added).Add(Find(added, "B"), EnumInsertDirection.Below);
+
+            Assert.Equal("[A B]", Shape(grouped));
+            Assert.Equal("A [] [B _ C]", Shape(added));
+        }
+
+        [Fact]
         public void UngroupSplicesTheRowsIntoTheParentInPlace()
         {
             var root = Parse("A [B [C D] E] F");
