@@ -65,12 +65,11 @@ namespace EVVEREL.LogicSentenceControl
         }
 
         /// <summary>
-        /// Uses the reference hash, so two fields that compare equal can still hash differently in
-        /// dictionaries and sets.
+        /// Hashes the Name the way equality compares it, so equal fields hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
         }
     }
 }

@@ -96,11 +96,11 @@ namespace EVVEREL.LogicSentenceControl
         }
 
         /// <summary>
-        /// Uses the reference hash, so operators that compare equal can still hash differently.
+        /// Hashes the Name the way equality compares it, so equal operators hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
         }
     }
 }

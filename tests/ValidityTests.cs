@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using EVVEREL.LogicSentenceControl;
 using Xunit;
 
@@ -24,6 +25,13 @@ namespace LogicSentenceControl.Tests
             Assert.False(new LogicSentenceItem(Sentences.Field, Sentences.Equal, null).Valid);
             Assert.True(new LogicSentenceItem(Sentences.Field, Sentences.Equal, "x").Valid);
             Assert.True(new LogicSentenceItem(Sentences.Field, noValue, null).Valid);
+        }
+
+        [Fact]
+        public void FieldsAndOperatorsThatCompareEqualByNameAreOneKeyInASet()
+        {
+            Assert.Single(new HashSet<Field> { new TestField("Price"), new TestField("price") });
+            Assert.Single(new HashSet<Operator> { new TestOperator("Like"), new TestOperator("like") });
         }
 
         [Fact]
