@@ -31,6 +31,9 @@ namespace EVVEREL.LogicSentenceControl.Behaviors
         {
             var self = (MultiSelectionDataGridBehavior)d;
 
+            if (e.OldValue is INotifyCollectionChanged oldValue)
+                oldValue.CollectionChanged -= self.OnSelectedItemsChanged;
+
             // The grid is updated first, then the bound list is required to implement
             // INotifyCollectionChanged. Otherwise, including when it is null, this throws.
             self.UpdateDataGridSelectedItems();

@@ -63,6 +63,10 @@ namespace EVVEREL.LogicSentenceControl.View
 			if (null == ctrlGroupConnector)
 				return;
 
+			// What was drawn for the previous item or root goes before anything is drawn anew.
+			ctrlGroupConnector.m_panel.Children.Clear();
+			ctrlGroupConnector.ClearValue(MarginProperty);
+
 			LogicSentenceItem item = ctrlGroupConnector.SentenceItem;
 			if (null == item)
 				return;
@@ -72,7 +76,7 @@ namespace EVVEREL.LogicSentenceControl.View
 				return;
 
 			// A depth of 1 or less has no nested groups, so no brackets are drawn and the margin
-			// stays as it was.
+			// stays cleared.
 			int nDepth = root.Depth;
 			if (1 >= nDepth)
 				return;
