@@ -57,7 +57,7 @@ namespace EVVEREL.LogicSentenceControl
                 }
                 else
                 {
-                    TryInsertItemBelowInChildren(m_rootGroup, selectedItem);
+                    TryInsertItemBeforeInChildren(m_rootGroup, selectedItem);
                 }
             }
         }
@@ -249,7 +249,7 @@ namespace EVVEREL.LogicSentenceControl
         /// If the anchor is the first item of a group, the new row goes before that group in its
         /// parent rather than inside it.
         /// </summary>
-        private void TryInsertItemBelowInChildren(LogicSentenceGroup parentGroup, LogicSentenceItem addBeforeItem)
+        private void TryInsertItemBeforeInChildren(LogicSentenceGroup parentGroup, LogicSentenceItem addBeforeItem)
         {
             foreach (var item in parentGroup.Items.OfType<LogicSentenceGroup>())
             {
@@ -268,7 +268,7 @@ namespace EVVEREL.LogicSentenceControl
                 }
                 else
                 {
-                    TryInsertItemBelowInChildren(item, addBeforeItem);
+                    TryInsertItemBeforeInChildren(item, addBeforeItem);
                 }
             }
         }

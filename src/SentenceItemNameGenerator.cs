@@ -14,11 +14,11 @@ namespace EVVEREL.LogicSentenceControl
         public string Generate(int nIndex)
         {
             StringBuilder builder = new StringBuilder();
-            GenerateIntenral(nIndex, builder);
+            GenerateInternal(nIndex, builder);
             return builder.ToString();
         }
 
-        private void GenerateIntenral(int nIndex, StringBuilder builder)
+        private void GenerateInternal(int nIndex, StringBuilder builder)
         {
             builder.Insert(0, Convert.ToChar('A' + nIndex % 26).ToString());
 
@@ -26,7 +26,7 @@ namespace EVVEREL.LogicSentenceControl
             {
                 // Subtracting 1 makes the prefix zero based, so 26 gives "A" before "A" rather
                 // than "B".
-                GenerateIntenral((nIndex / 26) - 1, builder);
+                GenerateInternal((nIndex / 26) - 1, builder);
             }
         }
     }

@@ -12,12 +12,12 @@ namespace EVVEREL.LogicSentenceControl.ViewModel
         /// <summary>
         /// see underlying property
         /// </summary>
-        private object m_strValue;
+        private object m_value;
 
         /// <summary>
         /// The sentence item whose value is edited.
         /// </summary>
-        private LogicSentenceItem m_underlayingSentenceItem;
+        private LogicSentenceItem m_underlyingSentenceItem;
 
         /// <summary>
         /// Raised when the value changes.
@@ -32,7 +32,7 @@ namespace EVVEREL.LogicSentenceControl.ViewModel
         {
             // The value is written through to this item on every set.
             Ensure.ParamNotNull(model, nameof(model));
-            m_underlayingSentenceItem = model;
+            m_underlyingSentenceItem = model;
         }
 
         /// <summary>
@@ -42,14 +42,14 @@ namespace EVVEREL.LogicSentenceControl.ViewModel
         {
             get
             {
-                return m_strValue;
+                return m_value;
             }
             set
             {
                 // The two lines below run on every set, even when the value is equal. The item is
                 // overwritten and listeners such as the row's dirty flag fire.
-                SetProperty(ref m_strValue, value, "Value");
-                m_underlayingSentenceItem.Value = value;
+                SetProperty(ref m_value, value, "Value");
+                m_underlyingSentenceItem.Value = value;
                 ValueChanged?.Invoke(this, EventArgs.Empty);
             }
         }
