@@ -81,7 +81,7 @@ namespace EVVEREL.LogicSentenceControl.View
 			if (1 >= nDepth)
 				return;
 
-			ctrlGroupConnector.Margin = new Thickness(5, 0, 5, 0);
+			ctrlGroupConnector.Margin = new Thickness(GroupConnectorDefs.LeftMargin, 0, GroupConnectorDefs.RightMargin, 0);
 
 			SentenceItemGroupConnectorsCalculator calculator =
 				new SentenceItemGroupConnectorsCalculator();
@@ -100,12 +100,12 @@ namespace EVVEREL.LogicSentenceControl.View
 				int nHeight = calculator.GetTotalChildsCount(groupWhereSentenceIsFirstMember);
 				// Each row takes 28 units and the bracket stops 6 short of the last row's edge; a
 				// group of 3 rows gives 3 * 28 - 6 = 78.
-				nHeight = nHeight * 28 - 6;
+				nHeight = nHeight * GroupConnectorDefs.GridRowHeight - GroupConnectorDefs.TopAndBottomMargin;
 
 				// Outer levels sit further left. With depth 3 at level 1, nX0 = 10 and nX1 = 10,
 				// so the bracket spans from x = 10 to x = 20.
-				int nX0 = nLevel * 10;
-				int nX1 = (nDepth - nLevel - 1) * 10;
+				int nX0 = nLevel * GroupConnectorDefs.ConnectorWidth;
+				int nX1 = (nDepth - nLevel - 1) * GroupConnectorDefs.ConnectorWidth;
 				// nXTotal is always (nDepth - 1) * 10, so every level's horizontal strokes end at
 				// the same x.
 				int nXTotal = nX0 + nX1;
@@ -114,10 +114,10 @@ namespace EVVEREL.LogicSentenceControl.View
 				painter.Background = Brushes.Transparent;
 
 				// The top stroke is at y = 6, the same 6-unit inset that is taken off the height.
-				LineGeometry horizontal = new LineGeometry(new Point(nX0, 6), new Point(nXTotal, 6));
+				LineGeometry horizontal = new LineGeometry(new Point(nX0, GroupConnectorDefs.TopAndBottomMargin), new Point(nXTotal, GroupConnectorDefs.TopAndBottomMargin));
 				painter.Children.Add(new System.Windows.Shapes.Path() { Data = horizontal });
 
-				LineGeometry vertical = new LineGeometry(new Point(nX0, 6), new Point(nX0, nHeight));
+				LineGeometry vertical = new LineGeometry(new Point(nX0, GroupConnectorDefs.TopAndBottomMargin), new Point(nX0, nHeight));
 				painter.Children.Add(new System.Windows.Shapes.Path() { Data = vertical });
 
 				LineGeometry last = new LineGeometry(new Point(nX0, nHeight), new Point(nXTotal, nHeight));

@@ -219,11 +219,11 @@ namespace EVVEREL.LogicSentenceControl.ViewModel
 			// tree, not only its own group.
 			LoadSentenceTree(sentenceGroup, sentenceGroup);
 
-			// Depth 1 gives just AndOrComboWidth. Depth 3 gives 2 * 10 + 10 + AndOrComboWidth,
-			// which leaves room for the GroupConnector brackets at 10 units per level.
+			// Depth 1 gives just AndOrComboWidth. Depth 3 gives 2 * 10 + (5 + 5) + AndOrComboWidth,
+			// which leaves room for the GroupConnector brackets at 10 units per level and its margins.
 			GroupingColWidth = (DataGridLength)
-				((sentenceGroup.Depth - 1) * 10 +
-					10 * (sentenceGroup.Depth - 1 > 0 ? 1 : 0) +
+				((sentenceGroup.Depth - 1) * GroupConnectorDefs.ConnectorWidth +
+					(GroupConnectorDefs.LeftMargin + GroupConnectorDefs.RightMargin) * (sentenceGroup.Depth - 1 > 0 ? 1 : 0) +
 					AndOrComboWidth);
 
 			RefreshExpression();
