@@ -48,7 +48,7 @@ namespace EVVEREL.LogicSentenceControl
                 return parentGroups;
             }
 
-            return GetAllGroupsOnLevel(parentGroups.SelectMany(x => x.Items.OfType<LogicSentenceGroup>()), nLevel = nLevel - 1);
+            return GetAllGroupsOnLevel(parentGroups.SelectMany(x => x.Items.OfType<LogicSentenceGroup>()), nLevel - 1);
         }
 
         /// <summary>

@@ -165,7 +165,7 @@ namespace EVVEREL.LogicSentenceControl.ViewModel
 			get { return m_groupingColWidth; }
 			set { SetProperty(ref m_groupingColWidth, value, "GroupingColWidth"); }
 		}
-		private DataGridLength m_groupingColWidth = (DataGridLength)140;
+		private DataGridLength m_groupingColWidth = 140;
 
 		public string LogicOperatorColumnName { get; set; }
 			= Properties.Resources.IDS_COL_LOGIC_OPERATOR;
@@ -221,7 +221,7 @@ namespace EVVEREL.LogicSentenceControl.ViewModel
 
 			// Depth 1 gives just AndOrComboWidth. Depth 3 gives 2 * 10 + (5 + 5) + AndOrComboWidth,
 			// which leaves room for the GroupConnector brackets at 10 units per level and its margins.
-			GroupingColWidth = (DataGridLength)
+			GroupingColWidth =
 				((sentenceGroup.Depth - 1) * GroupConnectorDefs.ConnectorWidth +
 					(GroupConnectorDefs.LeftMargin + GroupConnectorDefs.RightMargin) * (sentenceGroup.Depth - 1 > 0 ? 1 : 0) +
 					AndOrComboWidth);
@@ -245,15 +245,14 @@ namespace EVVEREL.LogicSentenceControl.ViewModel
 					continue;
 				}
 
-				LogicSentenceItem subItem = item;
-				if (null == subItem)
+				if (null == item)
 					throw new ArgumentException();
 
 				// Rows are named by their position in the flat list, counted before this row is
 				// added, so names follow the display order.
-				subItem.RowName = GetRowIndex(Items.Count);
+				item.RowName = GetRowIndex(Items.Count);
 
-				LogicSentenceItemVM itemVM = new LogicSentenceItemVM(m_fields, subItem, root, m_messageBoxService);
+				LogicSentenceItemVM itemVM = new LogicSentenceItemVM(m_fields, item, root, m_messageBoxService);
 				itemVM.SelectedLogicOperatorChanged += (sender, args) =>
 				{
 					RefreshExpression();
